@@ -92,10 +92,10 @@ namespace CreditCardAuthenticationManager
 					switch ((string)pcn)
 					{
 						case "1001":
-							rbtEPP.Select();
+							rbtEPP.Checked = true;
 							break;
 						case "2001":
-							rbtMidAmerican.Select();
+							rbtMidAmerican.Checked = true;
 							break;
 						default:
 							break;
@@ -144,9 +144,10 @@ namespace CreditCardAuthenticationManager
 
 		/// <summary>
 		/// Values are written one at a time and validation stops at the first bad field, so earlier
-		/// values (ip, db, usr) may already be saved when a later check fails.
+		/// values (ip, db, usr) may already be saved when a later check fails. Returns whether all
+		/// values were saved.
 		/// </summary>
-		private void WriteSettings()
+		private bool WriteSettings()
 		{
 			try
 			{
@@ -161,21 +162,21 @@ namespace CreditCardAuthenticationManager
 				else
 				{
 					MessageBox.Show("Server IP Address is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					return;
+					return false;
 				}
 				if (txtLib.Text.Trim() != "")
 					Registry.SetValue(RegKey, "db", txtLib.Text.Trim());
 				else
 				{
 					MessageBox.Show("Library is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					return;
+					return false;
 				}
 				if (txtUser.Text.Trim() != "")
 					Registry.SetValue(RegKey, "usr", txtUser.Text.Trim());
 				else
 				{
 					MessageBox.Show("User Name is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					return;
+					return false;
 				}
 				// The password is saved even when blank; it is the only credential with no
 				// emptiness check.
@@ -191,14 +192,14 @@ namespace CreditCardAuthenticationManager
 					else
 					{
 						MessageBox.Show("Source Key is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-						return;
+						return false;
 					}
 					if (txtPin.Text.Trim() != "")
 						Registry.SetValue(RegKey, "pin", RevertValue(txtPin.Text.Trim()));
 					else
 					{
 						MessageBox.Show("Pin is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-						return;
+						return false;
 					}
 				}
 				else if (rbtMidAmerican.Checked)
@@ -209,26 +210,27 @@ namespace CreditCardAuthenticationManager
 					else
 					{
 						MessageBox.Show("Merchant ID is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-						return;
+						return false;
 					}
 					if (txtMerchantPwd.Text.Trim() != "")
 						Registry.SetValue(RegKey, "mpw", RevertValue(txtMerchantPwd.Text.Trim()));
 					else
 					{
 						MessageBox.Show("Merchant Password is not valid.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-						return;
+						return false;
 					}
 				}
 				else
 				{
 					MessageBox.Show("Payment Processing Provider not selected.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					return;
+					return false;
 				}
-
+				return true;
 			}
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				return false;
 			}
 
 		}
@@ -1016,17 +1018,11 @@ namespace CreditCardAuthenticationManager
 				// The service is stopped before writing, presumably so it does not keep running on
 				// the old settings; the user must start it again, which is why Start is enabled.
 				svrHandler.StopServer();
-				WriteSettings();
-				stpMessage.Text = "Changes successfully saved.";
 				btnStart.Enabled = true;
 			}
-			else
-			{
-				WriteSettings();
-				stpMessage.Text = "Changes successfully saved.";
-			}
-			// Shown even when WriteSettings returned early after a validation message, because
-			// WriteSettings gives no result back.
+			if (!WriteSettings())
+				return;
+			stpMessage.Text = "Changes successfully saved.";
 			MessageBox.Show("Changes successfully saved.");
 		}
 		private void btnSaveMidAm_Click(object sender, System.EventArgs e)
@@ -1037,9 +1033,8 @@ namespace CreditCardAuthenticationManager
 			{
 				MessageBox.Show("Merchant ID or Password is empty", "Infomation", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
-			else
+			else if (WriteSettings())
 			{
-				WriteSettings();
 				stpMessage.Text = "Changes successfully saved.";
 			}
 		}
