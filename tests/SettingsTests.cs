@@ -95,12 +95,17 @@ namespace CreditCardAuthenticationManager.Tests
             Fixture.Reset("Stopped");
             using (frmMain form = Fixture.Open())
             {
+                TabControl tbcSettings = Fixture.Find<TabControl>(form, "tbcSettings");
+                tbcSettings.SelectedIndex = 1;
+                Assert.True(Fixture.Find<Panel>(form, "pnlEPP").Enabled);
+                Assert.False(Fixture.Find<Panel>(form, "pnlMidAmerican").Enabled);
+
                 Fixture.Find<RadioButton>(form, "rbtMidAmerican").Checked = true;
                 Assert.False(Fixture.Find<RadioButton>(form, "rbtEPP").Checked);
                 Assert.True(Fixture.Find<Button>(form, "btnSaveMidAm").Visible);
                 Assert.False(Fixture.Find<Button>(form, "btnSave").Visible);
 
-                Fixture.Find<TabControl>(form, "tbcSettings").SelectedIndex = 2;
+                tbcSettings.SelectedIndex = 2;
                 Assert.True(Fixture.Find<Panel>(form, "pnlMidAmerican").Enabled);
                 Assert.False(Fixture.Find<Panel>(form, "pnlEPP").Enabled);
             }
