@@ -22,11 +22,12 @@ namespace CreditCardAuthenticationManager.Tests
     {
         public const string ServiceName = "Credit Card Authentication Server";
         public static readonly string RegKey = (string)typeof(frmMain).GetField("RegKey", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-        private static readonly string servicesDir = Path.Combine(Path.GetTempPath(), "ccam-tests-" + Guid.NewGuid().ToString("N"));
+        private static readonly string root = Path.Combine(Path.GetTempPath(), "manager-tests-" + Guid.NewGuid().ToString("N"));
+        private static readonly string servicesDir = Path.Combine(root, "services");
 
         static Fixture()
         {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(servicesDir, "registry"));
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(root, "registry"));
             Environment.SetEnvironmentVariable("SERVICES_DIR", servicesDir);
             Directory.CreateDirectory(servicesDir);
         }
