@@ -1016,9 +1016,11 @@ namespace CreditCardAuthenticationManager
 				}
 				stpMessage.Text = "Stopping the server ......";
 				// The service is stopped before writing, presumably so it does not keep running on
-				// the old settings; the user must start it again, which is why Start is enabled.
+				// the old settings; the user must start it again, which is why Start is enabled and
+				// Stop disabled.
 				svrHandler.StopServer();
 				btnStart.Enabled = true;
+				btnStop.Enabled = false;
 			}
 			if (!WriteSettings())
 				return;
