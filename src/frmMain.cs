@@ -437,7 +437,7 @@ namespace CreditCardAuthenticationManager
 			this.btnExit.Size = new System.Drawing.Size(92, 24);
 			this.btnExit.TabIndex = 3;
 			this.btnExit.Text = "&Exit";
-			this.btnExit.Click += new System.EventHandler(this.btnCancel_Click);
+			this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
 			// 
 			// erpClients
 			// 
@@ -953,7 +953,7 @@ namespace CreditCardAuthenticationManager
 				stbMain.Panels[0].Text = "Unable to stop server";
 		}
 
-		private void btnCancel_Click(object sender, System.EventArgs e)
+		private void btnExit_Click(object sender, System.EventArgs e)
 		{
 			this.Close();
 		}
